@@ -64,7 +64,7 @@ namespace VTMS.Tests {
         }
 
         /// <summary>Once a window that match accepts is open, act answers it.</summary>
-        public static void Answer(Func<Form, bool> match, Action<Form> act) {
+        public static System.Windows.Forms.Timer Answer(Func<Form, bool> match, Action<Form> act) {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 100;
             timer.Tick += (s, e) => {
@@ -74,6 +74,7 @@ namespace VTMS.Tests {
                 act(found);
             };
             timer.Start();
+            return timer;
         }
 
         /// <summary>Types text into frmMain.InputBox and presses OK, or Cancel when text is null.</summary>
@@ -85,8 +86,8 @@ namespace VTMS.Tests {
         }
 
         /// <summary>Answers a file dialog: offered gets the name it proposes; a null path cancels.</summary>
-        public static void AnswerFileDialog(string path, Action<string> offered = null) {
-            Answer(f => All(f).Any(c => c is Button && (c.Text == "Save" || c.Text == "Open")), f => {
+        public static System.Windows.Forms.Timer AnswerFileDialog(string path, Action<string> offered = null) {
+            return Answer(f => All(f).Any(c => c is Button && (c.Text == "Save" || c.Text == "Open")), f => {
                 ComboBox name = All(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
                 if (offered != null) offered(name.Text);
                 if (path == null) {
