@@ -22,6 +22,7 @@ namespace System.Windows.Forms.DataVisualization.Charting {
         private static readonly Color[] colors = { Color.Green, Color.Blue, Color.Purple, Color.Teal };
         private const int ScrollBarHeight = 14;
         private string painted;
+        private bool resetClicked;
 
         public Chart() {
             this.ChartAreas = new ChartAreaCollection(this);
@@ -89,10 +90,17 @@ namespace System.Windows.Forms.DataVisualization.Charting {
             base.OnMouseDown(e);
             Frame f = new Frame(this);
             if (f.Area == null || !f.Area.AxisX.ScaleView.IsZoomed || !this.ResetButton(f).Contains(e.Location)) return;
+            this.resetClicked = true;
             if (this.AxisScrollBarClicked != null) this.AxisScrollBarClicked(this, new ScrollBarEventArgs(ScrollBarButtonType.ZoomReset));
             f.Area.AxisX.ScaleView.Size = double.NaN;
             f.Area.AxisX.ScaleView.Position = double.NaN;
             this.Invalidate();
+        }
+
+        // A click on the reset button is no click on the chart's points.
+        protected override void OnMouseClick(MouseEventArgs e) {
+            if (this.resetClicked) this.resetClicked = false;
+            else base.OnMouseClick(e);
         }
 
         protected override void OnPaint(PaintEventArgs e) {
