@@ -88,8 +88,8 @@ namespace System.IO.Ports {
             for (int i = 7 + length; i < 10 + length; i++) {
                 if (buffer[offset + i] != 0x04) return;
             }
-            long start = BitConverter.ToUInt32(new byte[] { buffer[offset + 5], buffer[offset + 6], buffer[offset + 7], buffer[offset + 8] }, 0);
-            long end = BitConverter.ToUInt32(new byte[] { buffer[offset + 9], buffer[offset + 10], buffer[offset + 11], buffer[offset + 12] }, 0);
+            long start = BitConverter.ToUInt32(buffer, offset + 5);
+            long end = BitConverter.ToUInt32(buffer, offset + 9);
             Thread worker = new Thread(() => this.Answer(s, start, end));
             worker.IsBackground = true;
             worker.Start();
