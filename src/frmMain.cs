@@ -107,9 +107,10 @@ namespace VTMS {
             int idx = strRec.LastIndexOf('\n');
             if (idx != -1) {
                 string strData = strRec.Substring(0, idx + 1);
-                // Invoke blocks this thread until DataProcess finishes, so chunks are processed in
-                // arrival order.
-                this.Invoke(new process(this.DataProcess), new object[] { strData });
+                // This thread waits until DataProcess finishes, so chunks are processed in arrival
+                // order, but not once the port reads closed: Close waits for this handler to return.
+                System.IAsyncResult ar = this.BeginInvoke(new process(this.DataProcess), new object[] { strData });
+                while (!ar.AsyncWaitHandle.WaitOne(100) && COM.IsOpen) { }
                 strRec = strRec.Substring(idx + 1);
             }
         }

@@ -6,7 +6,8 @@
 // line: seconds since 1970, speed, rpm, metres. A request frame
 // C4 D7 | 45 | length | start, end | checksum | 04 04 04 is answered on a worker thread with a
 // line of status 0, a pause, one line "seconds,speed,rpm,metres,1" a record from start to end, and
-// a line of status 2, in pieces of a few dozen bytes, each raising DataReceived.
+// a line of status 2, in pieces of a few dozen bytes, each raising DataReceived. As on the
+// framework's port, a handler runs under a lock that Close waits for once the port reads closed.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -21,6 +22,7 @@ namespace System.IO.Ports {
     public class SerialPort : System.ComponentModel.Component {
         private const int Piece = 32;
         private readonly object sync = new object();
+        private readonly object raising = new object();
         private readonly List<byte> input = new List<byte>();
         private int session;
         private bool open;
@@ -54,12 +56,14 @@ namespace System.IO.Ports {
             }
         }
 
-        /// <summary>Closing ends any answer under way.</summary>
+        /// <summary>Closing ends any answer under way, then waits for a handler under way to return.</summary>
         public void Close() {
             lock (this.sync) {
                 this.open = false;
                 this.session++;
                 this.input.Clear();
+            }
+            lock (this.raising) {
             }
         }
 
@@ -124,7 +128,9 @@ namespace System.IO.Ports {
                     if (this.session != s) return false;
                     for (int j = i; j < Math.Min(i + Piece, bytes.Length); j++) this.input.Add(bytes[j]);
                 }
-                if (this.DataReceived != null) this.DataReceived(this, new SerialDataReceivedEventArgs());
+                lock (this.raising) {
+                    if (this.DataReceived != null) this.DataReceived(this, new SerialDataReceivedEventArgs());
+                }
             }
             return true;
         }

@@ -32,7 +32,9 @@ namespace VTMS.Tests {
         }
 
         [Fact]
-        public void OpenAndCloseThePort() {
+        public void OpenAndCloseThePortAlsoWhileARecordIsProcessed() {
+            DateTime utc = new DateTime(2020, 1, 1);
+            Records(Stamp(utc.AddMinutes(10)) + ",50,1500,2500", Stamp(utc.AddMinutes(20)) + ",60,1600,2600");
             using (frmMain form = Ui.Start()) {
                 Ui.Click(form, "btnConnect");
                 Assert.EndsWith("COM1 opened. (baudrate = 57600 bps)", Ui.Status(form));
@@ -42,6 +44,26 @@ namespace VTMS.Tests {
                 Assert.EndsWith("COM1 closed.", Ui.Status(form));
                 Assert.True(Ui.Get<Button>(form, "btnConnect").Enabled);
                 Assert.False(Ui.Get<Button>(form, "btnDisconnect").Enabled);
+                // 關閉 pressed while DataProcess handles a record must not freeze the window.
+                Ui.Click(form, "btnConnect");
+                Ui.Get<TextBox>(form, "txtStartTime").Text = "2020/01/01 08:00:00";
+                Ui.Get<TextBox>(form, "txtEndTime").Text = "2020/01/01 09:00:00";
+                ToolStripStatusLabel status = Ui.Get<ToolStripStatusLabel>(form, "staMsg");
+                bool pressed = false, returned = false;
+                status.TextChanged += (s, e) => {
+                    if (pressed || !status.Text.Contains("REC :")) return;
+                    pressed = true;
+                    new System.Threading.Thread(() => {
+                        System.Threading.Thread.Sleep(10000);
+                        if (!returned) Environment.FailFast("關閉 froze while a record was processed");
+                    }) { IsBackground = true }.Start();
+                    Ui.Get<Button>(form, "btnDisconnect").PerformClick();
+                    returned = true;
+                };
+                Ui.AnswerInputBox("CAR-1");
+                Ui.Click(form, "btnGetAssignData");
+                Ui.WaitFor(() => Ui.Status(form).EndsWith("COM1 closed."));
+                Assert.True(Ui.Get<Button>(form, "btnConnect").Enabled);
             }
         }
 
