@@ -107,19 +107,19 @@ namespace VTMS {
             int idx = strRec.LastIndexOf('\n');
             if (idx != -1) {
                 string strData = strRec.Substring(0, idx + 1);
+                strRec = strRec.Substring(idx + 1);
                 // This thread waits until DataProcess finishes, so chunks are processed in arrival
                 // order, but not once the port reads closed: Close waits for this handler to return.
                 System.IAsyncResult ar = this.BeginInvoke(new process(this.DataProcess), new object[] { strData });
                 while (!ar.AsyncWaitHandle.WaitOne(100) && COM.IsOpen) { }
-                strRec = strRec.Substring(idx + 1);
             }
         }
 
         /// <summary>
         /// Each line is comma-separated, and field 4 is a status flag. "0" starts the wait timer,
         /// "1" queues a record in arrData, and "2" plots and tabulates every queued record, then
-        /// offers to export. Lines with fewer than five fields are skipped. Any exception silently
-        /// ends processing of the rest of the chunk.
+        /// offers to export. Lines with fewer than five fields are skipped. Any exception ends
+        /// processing of the rest of the chunk and is shown in the status bar.
         /// </summary>
         private void DataProcess(string str) {
             try {
@@ -189,7 +189,9 @@ namespace VTMS {
                     }
                 }
             }
-            catch {
+            catch (Exception ex) {
+                display drt19 = new display(showMsg);
+                this.BeginInvoke(drt19, new object[] { ex.ToString() });
             }
         }
 
@@ -540,6 +542,7 @@ namespace VTMS {
         /// car number, first time and last time.
         /// </summary>
         private void exportFile() {
+            System.IO.StreamWriter sw = null;
             try {
                 if (this.dataVTMS.RowCount < 2) return;
                 string v1 = this.dataVTMS[0, 0].Value.ToString();
@@ -555,7 +558,7 @@ namespace VTMS {
                 if (dr != System.Windows.Forms.DialogResult.OK) return;
                 if (fd.FileName == string.Empty) return;
                 string path = fd.FileName;
-                System.IO.StreamWriter sw = new System.IO.StreamWriter(path);
+                sw = new System.IO.StreamWriter(path);
                 for (int i = 0; i < this.dataVTMS.RowCount - 1; i++) {
                     string str = string.Empty;
                     for (int j = 0; j < this.dataVTMS.ColumnCount; j++) {
@@ -574,6 +577,9 @@ namespace VTMS {
                 display drt17 = new display(showMsg);
                 this.BeginInvoke(drt17, new object[] { ex.ToString() });
             }
+            finally {
+                if (sw != null) sw.Close();
+            }
         }
 
         /// <summary>
@@ -582,6 +588,7 @@ namespace VTMS {
         /// a download.
         /// </summary>
         private void importFile() {
+            System.IO.StreamReader sr = null;
             try {
                 System.Windows.Forms.OpenFileDialog fd = new System.Windows.Forms.OpenFileDialog();
                 fd.Filter = "Text Files (*.txt)|*.txt|All Files (*.*)|*.*";
@@ -589,7 +596,7 @@ namespace VTMS {
                 if (dr != System.Windows.Forms.DialogResult.OK) return;
                 if (fd.FileName == string.Empty) return;
                 string path = fd.FileName;
-                System.IO.StreamReader sr = new System.IO.StreamReader(path);
+                sr = new System.IO.StreamReader(path);
                 this.chtVTMS.Series[0].Points.Clear();
                 this.chtVTMS.Series[1].Points.Clear();
                 this.dataVTMS.Rows.Clear();
@@ -611,7 +618,6 @@ namespace VTMS {
                         date2 = dat;
                     }
                 }
-                sr.Close();
                 TimeSpan ts = date2 - date1;
                 if (ts.TotalSeconds > 25) this.iScale = (int)(ts.TotalSeconds / 25); else this.iScale = 1;
                 this.chtVTMS.ChartAreas[0].AxisX.Interval = this.iScale;
@@ -619,6 +625,9 @@ namespace VTMS {
             catch (Exception ex) {
                 display drt18 = new display(showMsg);
                 this.BeginInvoke(drt18, new object[] { ex.ToString() });
+            }
+            finally {
+                if (sr != null) sr.Close();
             }
         }
 
@@ -700,17 +709,16 @@ namespace VTMS {
         /// ratio follows the margins rather than the window.
         /// </summary>
         private void PrintImage(Object o, System.Drawing.Printing.PrintPageEventArgs e) {
-            //step1: source data area
-            int x = System.Windows.Forms.SystemInformation.WorkingArea.X;
-            int y = System.Windows.Forms.SystemInformation.WorkingArea.Y;
+            //step1: the window's area in the bitmap
             int w = this.Width;
             int h = this.Height;
-            Rectangle memoryImageArea = new Rectangle(x, y, w, h);
+            Rectangle memoryImageArea = new Rectangle(0, 0, w, h);
             //step2: print area
             Rectangle printArea = e.MarginBounds;
             Bitmap memoryImage = new Bitmap(w, h);
             this.DrawToBitmap(memoryImage, memoryImageArea); //Dump image to bitmap
             e.Graphics.DrawImage(memoryImage, printArea); //print to host
+            memoryImage.Dispose();
         }
 
         protected override void Dispose(bool disposing) {
