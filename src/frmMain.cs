@@ -85,8 +85,7 @@ namespace VTMS {
                 string str = "等待資料接收中...{0}秒";
                 double d = ts2.TotalSeconds;
                 string msg = string.Format(str, d.ToString("0"));
-                display drt2 = new display(showMsg);
-                this.BeginInvoke(drt2, new object[] { msg });
+                this.BeginInvoke(new display(showMsg), new object[] { msg });
             }
         }
 
@@ -138,12 +137,10 @@ namespace VTMS {
                             this.arrData.Add(s);//-- add read data to arrData --
                             this.blnRec = false;
                             string msg = string.Format("REC : {0}", s);
-                            display drt3 = new display(showMsg);
-                            this.BeginInvoke(drt3, new object[] { msg });
+                            this.BeginInvoke(new display(showMsg), new object[] { msg });
                         } else if (item[4] == "2") {
                             this.blnRec = false;
-                            display drt4 = new display(showMsg);
-                            this.BeginInvoke(drt4, new object[] { "資料處理中" });
+                            this.BeginInvoke(new display(showMsg), new object[] { "資料處理中" });
                             System.DateTime date1 = DateTime.Now;
                             System.DateTime date2 = DateTime.Now;
                             bool v1 = false;
@@ -181,8 +178,7 @@ namespace VTMS {
                             // restores.
                             if (ts.TotalSeconds > 25) this.iScale = (int)(ts.TotalSeconds / 25); else this.iScale = 1;
                             this.chtVTMS.ChartAreas[0].AxisX.Interval = this.iScale;
-                            drt4 = new display(showMsg);
-                            this.BeginInvoke(drt4, new object[] { "資料處理完畢" });
+                            this.BeginInvoke(new display(showMsg), new object[] { "資料處理完畢" });
                             // Only offers to save when at least one record was plotted.
                             if (v1) exportFile();
                         }
@@ -190,8 +186,7 @@ namespace VTMS {
                 }
             }
             catch (Exception ex) {
-                display drt19 = new display(showMsg);
-                this.BeginInvoke(drt19, new object[] { ex.ToString() });
+                this.BeginInvoke(new display(showMsg), new object[] { ex.ToString() });
             }
         }
 
@@ -248,13 +243,11 @@ namespace VTMS {
                     double yv1 = chart.Series[0].Points[result.PointIndex].YValues[0];
                     double yv2 = chart.Series[1].Points[result.PointIndex].YValues[0];
                     string msg = string.Format("Time={0}, Speed={1}, Mileage={2}", tmpDate.ToString("yyyy/MM/dd HH:mm:ss"), yv1, yv2);
-                    display drt5 = new display(showMsg);
-                    this.BeginInvoke(drt5, new object[] { msg });
+                    this.BeginInvoke(new display(showMsg), new object[] { msg });
                 }
             }
             catch (Exception ex) {
-                display drt6 = new display(showMsg);
-                this.BeginInvoke(drt6, new object[] { ex.ToString() });
+                this.BeginInvoke(new display(showMsg), new object[] { ex.ToString() });
             }
         }
 
@@ -292,15 +285,13 @@ namespace VTMS {
                 this.btnConnect.Enabled = false;
                 this.btnDisconnect.Enabled = true;
                 string msg = string.Format("{0} opened. (baudrate = {1} bps)", this.COM.PortName, this.COM.BaudRate);
-                display drt7 = new display(showMsg);
-                this.BeginInvoke(drt7, new object[] { msg });
+                this.BeginInvoke(new display(showMsg), new object[] { msg });
             }
             catch (Exception ex) {
                 if (this.COM.IsOpen) this.COM.Close();
                 this.btnConnect.Enabled = true;
                 this.btnDisconnect.Enabled = false;
-                display drt8 = new display(showMsg);
-                this.BeginInvoke(drt8, new object[] { ex.ToString() });
+                this.BeginInvoke(new display(showMsg), new object[] { ex.ToString() });
             }
         }
 
@@ -309,8 +300,7 @@ namespace VTMS {
             this.btnConnect.Enabled = true;
             this.btnDisconnect.Enabled = false;
             string msg = string.Format("{0} closed.", this.COM.PortName);
-            display drt9 = new display(showMsg);
-            this.BeginInvoke(drt9, new object[] { msg });
+            this.BeginInvoke(new display(showMsg), new object[] { msg });
         }
 
         private void btnGet24hrData_Click(object sender, System.EventArgs e)
@@ -343,12 +333,10 @@ namespace VTMS {
                 HexToByte(ref buf, psk);
                 this.COM.Write(buf, 0, buf.Length);
                 string msg = string.Format("Get 24hr Data. ({0} ~ {1})", dat1.ToString("yyyy/MM/dd HH:mm:ss"), dat2.ToString("yyyy/MM/dd HH:mm:ss"));
-                display drt10 = new display(showMsg);
-                this.BeginInvoke(drt10, new object[] { msg });
+                this.BeginInvoke(new display(showMsg), new object[] { msg });
             }
             catch (Exception ex) {
-                display drt11 = new display(showMsg);
-                this.BeginInvoke(drt11, new object[] { ex.ToString() });
+                this.BeginInvoke(new display(showMsg), new object[] { ex.ToString() });
             }
         }
 
@@ -378,12 +366,10 @@ namespace VTMS {
                 HexToByte(ref buf, psk);
                 this.COM.Write(buf, 0, buf.Length);
                 string msg = string.Format("Get assign Data. ({0} ~ {1})", dat1.ToString("yyyy/MM/dd HH:mm:ss"), dat2.ToString("yyyy/MM/dd HH:mm:ss"));
-                display drt12 = new display(showMsg);
-                this.BeginInvoke(drt12, new object[] { msg });
+                this.BeginInvoke(new display(showMsg), new object[] { msg });
             }
             catch (Exception ex) {
-                display drt13 = new display(showMsg);
-                this.BeginInvoke(drt13, new object[] { ex.ToString() });
+                this.BeginInvoke(new display(showMsg), new object[] { ex.ToString() });
             }
         }
 
@@ -509,8 +495,7 @@ namespace VTMS {
                 }
             }
             catch (Exception e) {
-                display drt14 = new display(showMsg);
-                this.BeginInvoke(drt14, new object[] { e.ToString() });
+                this.BeginInvoke(new display(showMsg), new object[] { e.ToString() });
             }
         }
 
@@ -531,8 +516,7 @@ namespace VTMS {
                 }
             }
             catch (Exception e) {
-                display drt15 = new display(showMsg);
-                this.BeginInvoke(drt15, new object[] { e.ToString() });
+                this.BeginInvoke(new display(showMsg), new object[] { e.ToString() });
             }
         }
 
@@ -570,12 +554,10 @@ namespace VTMS {
                 }
                 sw.Close();
                 string msg = "export file to " + path;
-                display drt16 = new display(showMsg);
-                this.BeginInvoke(drt16, new object[] { msg });
+                this.BeginInvoke(new display(showMsg), new object[] { msg });
             }
             catch (Exception ex) {
-                display drt17 = new display(showMsg);
-                this.BeginInvoke(drt17, new object[] { ex.ToString() });
+                this.BeginInvoke(new display(showMsg), new object[] { ex.ToString() });
             }
             finally {
                 if (sw != null) sw.Close();
@@ -623,8 +605,7 @@ namespace VTMS {
                 this.chtVTMS.ChartAreas[0].AxisX.Interval = this.iScale;
             }
             catch (Exception ex) {
-                display drt18 = new display(showMsg);
-                this.BeginInvoke(drt18, new object[] { ex.ToString() });
+                this.BeginInvoke(new display(showMsg), new object[] { ex.ToString() });
             }
             finally {
                 if (sr != null) sr.Close();
