@@ -80,11 +80,8 @@ namespace VTMS {
             //-- update time --
             if (this.blnRec) {
                 this.datEnd = System.DateTime.Now;
-                System.TimeSpan ts1 = this.datEnd.Subtract(this.datStart);
-                System.TimeSpan ts2 = ts1.Duration();
-                string str = "等待資料接收中...{0}秒";
-                double d = ts2.TotalSeconds;
-                string msg = string.Format(str, d.ToString("0"));
+                System.TimeSpan ts = this.datEnd.Subtract(this.datStart).Duration();
+                string msg = string.Format("等待資料接收中...{0}秒", ts.TotalSeconds.ToString("0"));
                 this.BeginInvoke(new display(showMsg), new object[] { msg });
             }
         }
@@ -449,8 +446,7 @@ namespace VTMS {
             this.dataVTMS.Columns[3].Name = "轉速(RPM)";
             this.dataVTMS.Columns[4].Name = "里程(KM)";
             for (int i = 1; i < count; i++) {
-                System.DateTime dat = DateTime.Now;
-                System.DateTime dat1 = dat.AddSeconds(i);
+                System.DateTime dat1 = DateTime.Now.AddSeconds(i);
                 yValue1[i] = Math.Round(random.NextDouble() * 40, 1);
                 yValue2[i] = Math.Round(random.NextDouble() * 10000, 0);
                 yValue3[i] = yValue3[i - 1] + Math.Round(random.NextDouble(), 1);
@@ -623,8 +619,7 @@ namespace VTMS {
             TimeSpan ts = dat.Subtract(startTime);
             int n = Convert.ToInt32(ts.TotalSeconds);
             string str = Convert.ToString(n, 16).ToUpper();
-            string str1 = str.Substring(6, 2) + str.Substring(4, 2) + str.Substring(2, 2) + str.Substring(0, 2);
-            return str1;
+            return str.Substring(6, 2) + str.Substring(4, 2) + str.Substring(2, 2) + str.Substring(0, 2);
         }
 
         /// <summary>
@@ -632,9 +627,7 @@ namespace VTMS {
         /// </summary>
         private System.DateTime TimeStampToDate(double stamp) {
             System.DateTime startTime = new DateTime(1970, 1, 1);
-            System.DateTime t1 = startTime.AddSeconds(stamp);
-            System.DateTime t2 = t1.AddHours(8);
-            return t2;
+            return startTime.AddSeconds(stamp).AddHours(8);
         }
 
         /// <summary>
