@@ -140,7 +140,7 @@ namespace VTMS {
                             this.BeginInvoke(new display(showMsg), new object[] { "資料處理中" });
                             System.DateTime date1 = DateTime.Now;
                             System.DateTime date2 = DateTime.Now;
-                            bool v1 = false;
+                            bool blnPlotted = false;
                             foreach (object o in this.arrData) {
                                 string[] v = o.ToString().Split(',');
                                 if (v.Length >= 5) {
@@ -159,9 +159,9 @@ namespace VTMS {
                                     // 180), field 2 and mileage. exportFile and importFile depend
                                     // on this order.
                                     this.dataVTMS.Rows.Add(new object[] { this.strCarNumber, dat.ToString("yyyy/MM/dd HH:mm:ss"), v[1], v[2], d });
-                                    if (!v1) {
+                                    if (!blnPlotted) {
                                         date1 = dat;
-                                        v1 = true;
+                                        blnPlotted = true;
                                     }
                                     date2 = dat;
                                 }
@@ -177,7 +177,7 @@ namespace VTMS {
                             this.chtVTMS.ChartAreas[0].AxisX.Interval = this.iScale;
                             this.BeginInvoke(new display(showMsg), new object[] { "資料處理完畢" });
                             // Only offers to save when at least one record was plotted.
-                            if (v1) exportFile();
+                            if (blnPlotted) exportFile();
                         }
                     }
                 }
@@ -525,10 +525,10 @@ namespace VTMS {
             System.IO.StreamWriter sw = null;
             try {
                 if (this.dataVTMS.RowCount < 2) return;
-                string v1 = this.dataVTMS[0, 0].Value.ToString();
-                System.DateTime v2 = System.DateTime.Parse(this.dataVTMS[1, 0].Value.ToString());
-                System.DateTime v3 = System.DateTime.Parse(this.dataVTMS[1, this.dataVTMS.RowCount - 2].Value.ToString());
-                string fileName = string.Format("{0}_{1}-{2}", v1, v2.ToString("yyyyMMddHHmmss"), v3.ToString("yyyyMMddHHmmss"));
+                string strCar = this.dataVTMS[0, 0].Value.ToString();
+                System.DateTime datFirst = System.DateTime.Parse(this.dataVTMS[1, 0].Value.ToString());
+                System.DateTime datLast = System.DateTime.Parse(this.dataVTMS[1, this.dataVTMS.RowCount - 2].Value.ToString());
+                string fileName = string.Format("{0}_{1}-{2}", strCar, datFirst.ToString("yyyyMMddHHmmss"), datLast.ToString("yyyyMMddHHmmss"));
                 SaveFileDialog fd = new SaveFileDialog();
                 fd.AddExtension = true;
                 fd.InitialDirectory = System.Windows.Forms.Application.StartupPath;
@@ -580,7 +580,7 @@ namespace VTMS {
                 this.dataVTMS.Rows.Clear();
                 System.DateTime date1 = DateTime.Now;
                 System.DateTime date2 = DateTime.Now;
-                bool v1 = false;
+                bool blnPlotted = false;
                 // Peek returns -1 at end of file, so the loop ends there.
                 while (sr.Peek() > 0) {
                     string[] str = sr.ReadLine().Split(',');
@@ -589,9 +589,9 @@ namespace VTMS {
                         this.chtVTMS.Series[0].Points.AddXY(dat, str[2]);
                         this.chtVTMS.Series[1].Points.AddXY(dat, str[4]);
                         this.dataVTMS.Rows.Add(new object[] { str[0], str[1], str[2], str[3], str[4] });
-                        if (!v1) {
+                        if (!blnPlotted) {
                             date1 = dat;
-                            v1 = true;
+                            blnPlotted = true;
                         }
                         date2 = dat;
                     }
